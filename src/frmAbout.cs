@@ -240,6 +240,17 @@ namespace RFSExplorer
 			}
 		}
 
+		private void frmAbout_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			// Only a left-button press starts the drag. The offset keeps the form where it is
+			// relative to the cursor.
+			if (e.Button == System.Windows.Forms.MouseButtons.Left)
+			{
+				mouseOffset = new Point(-e.X, -e.Y);
+				isMouseDown = true;
+			}
+		}
+
 		private void frmAbout_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			// Only a left-button release ends the drag.

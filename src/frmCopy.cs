@@ -322,6 +322,7 @@ namespace RFSExplorer
 				UpdateProgress(100);
 
 				FinishedCreatingTempFiles();
+				WorkerThreadExited();
 			}
 			catch (ThreadAbortException)
 			{
@@ -355,6 +356,7 @@ namespace RFSExplorer
 			this.Size = this.MinimumSize;
 
 			pnlFinished.Visible = true;
+			cmdHideFinishedPanel.Visible = true;
 			pnlFinished.Top = pgbTotal.Top;
 			pnlFinished.Left = 0;
 			pnlFinished.Width = this.Width;

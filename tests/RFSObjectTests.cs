@@ -50,10 +50,50 @@ namespace RFSExplorer
 		[ExpectedException(typeof(System.ArgumentException))]
 		public void IComparableException_Test()
 		{
-			// This object is built with a null Name. It expects ArgumentException from the type
-			// check on a string.
+			// A value that is neither an RFSObject nor a string fails the type check with an
+			// ArgumentException.
 			RFSObject root = new RFSObject(RFSObjectType.File, 1, 1, "/");
-			root.CompareTo("A String");
+			root.CompareTo(42);
+		}
+
+		[Test]
+		public void IComparableStringAndNull_Test()
+		{
+			RFSObject file1 = new RFSObject(RFSObjectType.File, 1, 2, "File1", "File1", "/File1");
+
+			// A string is compared with the name; null sorts first.
+			Assert.AreEqual(0, file1.CompareTo("File1"));
+			Assert.IsTrue(file1.CompareTo("File2") < 0);
+			Assert.AreEqual(1, file1.CompareTo(null));
+		}
+
+		[Test]
+		public void ContainingDirectory_Test()
+		{
+			RFSObject root = new RFSObject(RFSObjectType.Directory, 1, 0, "/");
+			RFSObject pub = new RFSObject(RFSObjectType.Directory, root, "pub", "pub", "", "");
+			RFSObject name = new RFSObject(RFSObjectType.File, pub, "name", "name", "", "");
+
+			Assert.AreEqual("/pub", pub.AbsolutePath);
+			Assert.AreEqual("/pub/name", name.AbsolutePath);
+			Assert.AreEqual("1.0 \"/pub/name\"", name.Descriptor);
+		}
+
+		[Test]
+		[ExpectedException(typeof(System.NullReferenceException))]
+		public void ContainingDirectoryNull_Test()
+		{
+			new RFSObject(RFSObjectType.File, null, "name", "name", "", "");
+		}
+
+		[Test]
+		public void GetHumanReadbleSize_Test()
+		{
+			RFSObject file = new RFSObject(RFSObjectType.File, 1, 0, "/File");
+			file.Size = 1024;
+
+			Assert.AreEqual("1024 b", file.GetHumanReadbleSize());
+			Assert.AreEqual("", new RFSObject(RFSObjectType.Directory, 1, 0, "/Dir").GetHumanReadbleSize());
 		}
 	}
 }
