@@ -11,8 +11,8 @@ namespace RFSExplorer
 	public class DragDropFile : IDataObject
 	{
 		/// <summary>
-		/// Only file paths are carried. Every format other than FileDrop is answered as absent or
-		/// null.
+		/// Only file paths are carried. Every format other than FileDrop, or the type string[], is
+		/// answered as absent or null.
 		/// </summary>
 		private string[] fileNames;
 
@@ -26,7 +26,7 @@ namespace RFSExplorer
 		public bool GetDataPresent(Type format)
 		{
 			// A null or empty array reports no data, so the drop target sees nothing to accept.
-			if (format.ToString() == DataFormats.FileDrop &&
+			if (format == typeof(string[]) &&
 				fileNames != null && fileNames.Length > 0)
 			{
 				return true;
@@ -59,7 +59,7 @@ namespace RFSExplorer
 		{
 			// Any other format returns null rather than throwing, which a drop target treats as
 			// not available.
-			if (format.ToString() != DataFormats.FileDrop)
+			if (format != typeof(string[]))
 			{
 				return null;
 			}

@@ -299,7 +299,12 @@ namespace RFSExplorer
 				for (listItemIndex = 0; listItemIndex < ObjectsToCopy.Count; listItemIndex++)
 				{
 					RFSObject currentRFSObject = (RFSObject)ObjectsToCopy[listItemIndex];
-					string safeName = currentRFSObject.Name == null ? null : currentRFSObject.Name.Replace("\"", "_");
+					string safeName = currentRFSObject.Name == null ? null : currentRFSObject.Name.Replace("\"", "_").Replace("/", "_").Replace("\\", "_");
+					// An empty name, "." or ".." would name the temporary directory or its parent.
+					if (safeName == null || safeName.Trim('.').Length == 0)
+					{
+						safeName = "_" + safeName;
+					}
 					string currentFile = settings.TemporaryDirectory + @"\" + safeName;
 
 					tempFiles[listItemIndex] = currentFile;
@@ -313,6 +318,8 @@ namespace RFSExplorer
 					rfstoolProcess.Start();
 
 					while (!rfstoolProcess.WaitForExit(500));
+					rfstoolProcess.Dispose();
+					rfstoolProcess = null;
 	
 					UpdateListItemStatus(listItemIndex, "Finished");
 
@@ -447,6 +454,11 @@ namespace RFSExplorer
 
 		private void frmCopy_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			if (workerThread != null && workerThread.IsAlive)
+			{
+				workerThread.Abort();
+				workerThread.Join();
+			}
 			DeleteTempFiles();
 		}
 

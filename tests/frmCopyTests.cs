@@ -86,6 +86,32 @@ namespace RFSExplorer
 			Assert.IsEmpty(Directory.GetFileSystemEntries(temporaryDirectory));
 		}
 
+		[Test]
+		public void CopyRoot_Test()
+		{
+			// The root has an empty name; its copy and its deletion stay inside the temporary directory.
+			string other = Path.Combine(temporaryDirectory, "Other.txt");
+			File.WriteAllText(other, "other");
+			frmCopy form = Start(new RFSObject(RFSObjectType.Directory, 1, 0, "", "", "/"));
+			WaitFor(delegate { return Find(form, "cmdCancel").Text == "Close"; });
+			Assert.AreEqual("file", File.ReadAllText(Path.Combine(temporaryDirectory, "_/pub/File.txt")));
+
+			Click(form, "cmdCloseAndDeleteFiles");
+			Assert.AreEqual(new string[] {other}, Directory.GetFileSystemEntries(temporaryDirectory));
+		}
+
+		[Test]
+		public void CloseWhileCopying_Test()
+		{
+			Process.Start("mkfifo", Path.Combine(partition, "Pipe")).WaitForExit();
+			frmCopy form = Start(new RFSObject(RFSObjectType.File, 1, 0, "Pipe", "Pipe", "/pub/Pipe"));
+			WaitFor(RfstoolIsRunning);
+
+			form.Close();
+			WaitFor(delegate { return ! RfstoolIsRunning(); });
+			Assert.IsEmpty(Directory.GetFileSystemEntries(temporaryDirectory));
+		}
+
 		private static frmCopy Start(params RFSObject[] objects)
 		{
 			frmCopy form = new frmCopy(new ArrayList(objects));
