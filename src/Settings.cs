@@ -202,10 +202,6 @@ namespace RFSExplorer
 			try
 			{
 				XmlDocument xmlDoc = new XmlDocument();
-				XmlDeclaration xmldecl;
-				// This declaration is created but never appended, so the saved file has no XML
-				// declaration.
-				xmldecl = xmlDoc.CreateXmlDeclaration("1.0", null, null);
 
 				//
 				// Start off by creating root node
@@ -237,8 +233,6 @@ namespace RFSExplorer
 				listView.AppendChild(CreateElement(xmlDoc, "Column_View_Width", MainForm_ListView_View));
 				mainFormNode.AppendChild(listView);
 				// </ListView>
-				
-				XmlElement root = xmlDoc.DocumentElement;
 
 				rootNode.AppendChild(mainFormNode);
 				//</MainForm>
