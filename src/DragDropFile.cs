@@ -88,14 +88,12 @@ namespace RFSExplorer
 		{
 			// A new array is built on each call, so callers cannot change the list that later
 			// calls return.
-			string[] formats = {DataFormats.FileDrop};
-			return formats;
+			return new string[] {DataFormats.FileDrop};
 		}
 
 		string[] IDataObject.GetFormats(bool autoConvert)
 		{
-			string[] formats = {DataFormats.FileDrop};
-			return formats;
+			return new string[] {DataFormats.FileDrop};
 		}
 
 		public void SetData(object data)
