@@ -26,7 +26,7 @@ namespace RFSExplorer
 		private System.Windows.Forms.Button cmdHideFinishedPanel;
 		private System.Windows.Forms.Button cmdCloseAndDeleteFiles;
 		/// <summary>
-		/// Contains a list of ObjectInfo structures that describe what to copy.
+		/// Contains a list of RFSObjects that describe what to copy.
 		/// </summary>
 		public System.Collections.ArrayList ObjectsToCopy;
 		private string[] tempFiles;
@@ -44,7 +44,7 @@ namespace RFSExplorer
 		/// A new instance of the copy dialog will be returned that will copy the 
 		/// specified files to a temporary directory specified by the user.
 		/// </summary>
-		/// <param name="objectsToCopy">A list of ObjectInfo objects that describe what to copy.</param>
+		/// <param name="objectsToCopy">A list of RFSObjects that describe what to copy.</param>
 		public frmCopy(System.Collections.ArrayList objectsToCopy)
 		{
 			ObjectsToCopy = objectsToCopy;
